@@ -99,6 +99,7 @@ public class GameManager : Singleton<GameManager>
     {
         // Undo history is cleared even when the move is rejected below.
         savedStates.Clear();
+        undoButton.gameObject.SetActive(false);
 
         Singleton<SFXManager>.instance.Play("LevelSwitch");
 
@@ -161,7 +162,7 @@ public class GameManager : Singleton<GameManager>
         if (scenes.ToList().IndexOf(scene) != currentSceneIndex)
             return;
 
-        nextButton.gameObject.SetActive(scene.satisfied);
+        nextButton.gameObject.SetActive(currentSceneIndex < 3 && scene.satisfied);
     }
 
     void Update()

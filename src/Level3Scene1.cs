@@ -91,3 +91,10 @@ public class Level3Scene1 : GameScene
             (bgNoPhoto, photoState == PhotoState.Missing));
     }
 }
+
+public enum PhotoState
+{
+    Normal,
+    Broken,
+    Missing
+}

@@ -77,3 +77,14 @@ public class Level3Scene2 : GameScene
         );
     }
 }
+
+public enum FavoriteType
+{
+    Bride,
+    Couple,
+    Broom,
+    Slingshot,
+    Cross,
+    Kettle,
+    Flower
+}

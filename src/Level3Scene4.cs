@@ -70,7 +70,7 @@ public class Level3Scene4 : GameScene
         var hasKettle = GetPreviousScene<Level3Scene3>().hasKettle;
 
         // The cross shows only in the flower burial branch. Its image variant depends on hasCross.
-        cross.gameObject.SetActive(favorite == FavoriteType.Broom && !hasSlingshot && hasFlower);
+        cross.gameObject.SetActive(favorite == FavoriteType.Broom && !hasSlingshot && hasFlower && hasCross);
         flowerDetector.gameObject.SetActive(favorite == FavoriteType.Broom && !hasSlingshot);
         yield return StartCoroutine(ImageHelper.SetImagesActiveWithAnimation((bgCryBroom,
                 favorite == FavoriteType.Bride && !hasSlingshot),
@@ -102,7 +102,7 @@ public class Level3Scene4 : GameScene
         var hasSlingshot = this.GetPreviousScene<Level3Scene3>().hasSlingshot;
         var hasKettle = GetPreviousScene<Level3Scene3>().hasKettle;
 
-        cross.gameObject.SetActive(favorite == FavoriteType.Broom && !hasSlingshot && hasFlower);
+        cross.gameObject.SetActive(favorite == FavoriteType.Broom && !hasSlingshot && hasFlower && hasCross);
         flowerDetector.gameObject.SetActive(favorite == FavoriteType.Broom && !hasSlingshot);
         ImageHelper.SetImagesActive((bgCryBroom, favorite == FavoriteType.Bride && !hasSlingshot),
             (bgCryBird, favorite == FavoriteType.Bride && hasSlingshot),

@@ -72,3 +72,9 @@ public class Prop : Interactable, IDragHandler, IPointerUpHandler
         Singleton<BagBoard>.instance.Refresh();
     }
 }
+
+public enum PropState
+{
+    InBag,
+    InScene
+}

@@ -41,7 +41,7 @@ namespace UnityEngine
 
         public static void Destroy(Object obj, float t = 0)
         {
-            PlayerLoop.destroyAt.Add((obj as GameObject ?? ((Component)obj).gameObject, Time.time + t));
+            PlayerLoop.destroyAt.Add(((GameObject)obj, Time.time + t));
         }
     }
 

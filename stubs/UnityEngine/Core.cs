@@ -108,7 +108,7 @@ namespace UnityEngine
 
         internal GameObject Copy(Dictionary<Object, Object> copies, Transform parent)
         {
-            var copy = new GameObject(name, components.Select(c => c.GetType()).Where(t => t == typeof(RectTransform)).ToArray()) { activeSelf = activeSelf };
+            var copy = new GameObject(name, transform is RectTransform ? new[] { typeof(RectTransform) } : Type.EmptyTypes) { activeSelf = activeSelf };
             copies[this] = copy;
             copies[transform] = copy.transform;
             copy.transform.SetParent(parent);

@@ -290,7 +290,7 @@ namespace UnityEngine
         /// <summary>
         /// True while a coroutine runs or an active behaviour has not started.
         /// </summary>
-        public static bool busy => GameObject.all.Any(o => o.components.OfType<MonoBehaviour>().Any(b => b.coroutines.Count > 0 || b.isActiveAndEnabled && !b.started));
+        public static bool busy => Active().Any(b => b.coroutines.Count > 0 || !b.started);
 
         public static void Reset()
         {
@@ -321,7 +321,8 @@ namespace UnityEngine
                 destroyAt.Remove((target, time));
                 target.SetActive(false);
                 target.transform.SetParent(null);
-                GameObject.all.RemoveAll(o => target.Tree().Contains(o));
+                var tree = target.Tree().ToList();
+                GameObject.all.RemoveAll(tree.Contains);
             }
         }
     }

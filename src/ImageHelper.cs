@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -54,10 +53,8 @@ public static class ImageHelper
         // The fade lasts 1.2 s by default. For example, at t = 0.6 a fade-in has alpha 0.5.
         for (var t = 0f; t < duration; t += Time.deltaTime)
         {
-            foreach (var (value, isLast) in needModImages.Select((value, index) =>
-                         (value, index == (needModImages).Count - 1)))
+            foreach (var (image, active) in needModImages)
             {
-                var (image, active) = value;
                 image.color = new Color(1, 1, 1, active ? t / duration : 1 - t / duration);
             }
 

@@ -46,7 +46,6 @@ public class Level2Scene4 : GameScene
                         GetPreviousScene<Level2Scene3>().hasGroundFlower;
         var tallTree = previous.GetPreviousScene<Level2Scene2>().tallTree ||
                        GetPreviousScene<Level2Scene3>().tallTree;
-        var hasSlingshot = this.hasSlingshot;
 
         // The honeycomb is hit only when the boy has no slingshot and either earlier panel gave a
         // flower and a tall tree.
@@ -83,7 +82,6 @@ public class Level2Scene4 : GameScene
                         GetPreviousScene<Level2Scene3>().hasGroundFlower;
         var tallTree = previous.GetPreviousScene<Level2Scene2>().tallTree ||
                        GetPreviousScene<Level2Scene3>().tallTree;
-        var hasSlingshot = this.hasSlingshot;
 
         var hitHoneycomb = !boyHasSlingshot && hasFlower && tallTree;
 

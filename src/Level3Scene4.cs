@@ -99,7 +99,7 @@ public class Level3Scene4 : GameScene
     public override void RefreshState()
     {
         var favorite = previous.GetPreviousScene<Level3Scene2>().favorite;
-        var hasSlingshot = this.GetPreviousScene<Level3Scene3>().hasSlingshot;
+        var hasSlingshot = GetPreviousScene<Level3Scene3>().hasSlingshot;
         var hasKettle = GetPreviousScene<Level3Scene3>().hasKettle;
 
         cross.gameObject.SetActive(favorite == FavoriteType.Broom && !hasSlingshot && hasFlower && hasCross);

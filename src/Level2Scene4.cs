@@ -60,10 +60,8 @@ public class Level2Scene4 : GameScene
             SFXManager.instance.Play("Bee");
         }
 
-        // The three image conditions here differ from RefreshState. When the honeycomb is hit and
-        // a slingshot was dropped, different images show.
         yield return StartCoroutine(ImageHelper.SetImagesActiveWithAnimation((bg, boyHasSlingshot || !hitHoneycomb && !hasSlingshot),
-            (bgHitBack, hasSlingshot),
+            (bgHitBack, !hitHoneycomb && hasSlingshot),
             (bgLaughAt, !boyHasSlingshot && hitHoneycomb)));
 
         if (!hitHoneycomb)
@@ -89,5 +87,7 @@ public class Level2Scene4 : GameScene
         ImageHelper.SetImagesActive((bg, !hitHoneycomb && (hitHoneycomb || !hasSlingshot)),
             (bgHitBack, !hitHoneycomb && hasSlingshot),
             (bgLaughAt, hitHoneycomb));
+
+        sceneManager.satisfied = !boyHasSlingshot && hitHoneycomb;
     }
 }

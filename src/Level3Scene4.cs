@@ -117,5 +117,7 @@ public class Level3Scene4 : GameScene
             (bgCryDesert, favorite == FavoriteType.Kettle),
             (bgBee, favorite == FavoriteType.Flower)
         );
+
+        sceneManager.satisfied = favorite == FavoriteType.Cross && hasKettle;
     }
 }

@@ -111,11 +111,14 @@ public class GameTests : IDisposable
         Play("key RightArrow", "click kettle", "key RightArrow", "click flower", "click slingshot");
         Assert.EndsWith("panel 4: bgHitBack", Play("drag slingshot 4"));
 
-        var screen = Play("key Z", "drag kettle 2", "drag flower 3");
+        // The honeycomb outcome replaces the hit-back, and undoing it unsolves the level.
+        var screen = Play("drag kettle 2", "drag flower 3");
 
         Assert.StartsWith("level 2\nbag: kettle flower slingshot\nbuttons: previous next undo exit\ncompleted\n", screen);
         Assert.EndsWith("panel 3: bgHitHoneycomb\npanel 4: bgLaughAt", screen);
         Assert.Contains("sound: Bee", Sounds());
+        Assert.EndsWith("panel 4: bgHitBack", screen = Play("key Z"));
+        Assert.DoesNotContain("completed", screen);
     }
 
     [Fact]
@@ -132,6 +135,7 @@ public class GameTests : IDisposable
             screen);
         Assert.Contains("sound: BrokenGlass", Sounds());
         Assert.Contains("sound: Splash", Sounds());
+        Assert.DoesNotContain("completed", Play("key Z"));
     }
 
     [Fact]

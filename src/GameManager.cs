@@ -91,6 +91,8 @@ public class GameManager : Singleton<GameManager>
 
     public void MoveLevel(int direction)
     {
+        if (blockInput)
+            return;
         StopAllCoroutines();
         StartCoroutine(_MoveLevel(direction));
     }
@@ -117,6 +119,7 @@ public class GameManager : Singleton<GameManager>
         dstSceneManager.transform.position = 1920 * sign * Vector3.right + offset;
         dstSceneManager.gameObject.SetActive(true);
 
+        BlockInput(true);
         for (var t = 0f; t < moveDuration; t += Time.deltaTime)
         {
             srcSceneManager.transform.position = Vector3.Lerp(Vector3.zero, 1920 * sign * Vector3.left, t / moveDuration) + offset;
@@ -126,6 +129,7 @@ public class GameManager : Singleton<GameManager>
 
         dstSceneManager.transform.position = offset;
         srcSceneManager.gameObject.SetActive(false);
+        BlockInput(false);
 
         currentSceneIndex += direction;
 

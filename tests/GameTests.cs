@@ -183,6 +183,13 @@ public class GameTests : IDisposable
 
         Assert.DoesNotContain("completed", Play("drag kettle 4"));
         Assert.False(GameManager.instance.blockInput);
+
+        // A level move by button waits for the fade, and undo waits for the slide.
+        Play("key Z");
+        Panel<Level1Scene1>(1, 1).kettle.OnPointerClick(new PointerEventData());
+        Assert.StartsWith("level 1", Play("click previous"));
+        GameManager.instance.MoveLevel(-1);
+        Assert.StartsWith("level 0", Play("key Z"));
     }
 
     [Fact]
